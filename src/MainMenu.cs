@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class MainMenu : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+    public void LoadIntroScene()//模式选择
+    {
+        SceneManager.LoadScene("yxms");
+    }
+    public void StartRandomLevel()
+    {
+        GameObject.Find("GameManager").GetComponent<GameManager>().AiMode = false;
+        GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
+        int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
+        if (quyu >= 6)
+        {
+            quyu = 6;
+        }
+        SceneManager.LoadScene(quyu);
+    }
+    public void StartGame()
+    {
+        if(GameObject.Find("GameManager").GetComponent<GameManager>().daguan==0)
+        {
+            GameObject.Find("GameManager").GetComponent<GameManager>().daguan = 1;
+            GameObject.Find("GameManager").GetComponent<GameManager>().SubStage = 1;
+            GameObject.Find("GameManager").GetComponent<GameManager>().AiMode = true;
+            GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
+            SceneManager.LoadScene(1);
+        }
+        else
+        {
+            int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan+1);
+            if(quyu>=6)
+            {
+                quyu= 6;
+            }
+            GameObject.Find("GameManager").GetComponent<GameManager>().AiMode = true;
+            GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
+            SceneManager.LoadScene(quyu);
+        }
+    }
+
+}
