@@ -434,7 +434,7 @@ public class GameManager : MonoBehaviour
             {
                 for (int j = 0; j < PlayerPieces.Length; j++)
                 {
-                    if (!AttackDone)
+                    if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 1)
                     {
                         Vector3 direction = new Vector3(PlayerPieces[j].gameObject.transform.position.x, EnemyPieces[i].gameObject.transform.position.y, PlayerPieces[j].gameObject.transform.position.z) - EnemyPieces[i].gameObject.transform.position;
                         RaycastHit[] hits;
@@ -497,7 +497,7 @@ public class GameManager : MonoBehaviour
             {
                 for (int j = 0; j < PlayerPieces2.Length; j++)
                 {
-                    if (!AttackDone)
+                    if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                     {
                         Vector3 direction = new Vector3(PlayerPieces2[j].gameObject.transform.position.x, EnemyPieces2[i].gameObject.transform.position.y, PlayerPieces2[j].gameObject.transform.position.z) - EnemyPieces2[i].gameObject.transform.position;
                         RaycastHit[] hits;
@@ -558,7 +558,7 @@ public class GameManager : MonoBehaviour
             {
                 for (int j = 0; j < PlayerPieces3.Length; j++)
                 {
-                    if (!AttackDone)
+                    if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                     {
                         Vector3 direction = new Vector3(PlayerPieces3[j].gameObject.transform.position.x, EnemyPieces3[i].gameObject.transform.position.y, PlayerPieces3[j].gameObject.transform.position.z) - EnemyPieces3[i].gameObject.transform.position;
                         RaycastHit[] hits;

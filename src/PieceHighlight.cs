@@ -395,20 +395,23 @@ public class PieceHighlight : MonoBehaviour
                     }
                     else
                     {
-                        // A cancelled shot restores the diquan ring on every piece of whichever
-                        // side's flag is set.
+                        // A cancelled shot restores the diquan ring on every piece of the current
+                        // board of whichever side's flag is set.
+                        float step = GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep;
+                        GameObject[] playerPieces = step == 3 ? GameManager.Manager.PlayerPieces3 : step == 2 ? GameManager.Manager.PlayerPieces2 : GameManager.Manager.PlayerPieces;
+                        GameObject[] enemyPieces = step == 3 ? GameManager.Manager.EnemyPieces3 : step == 2 ? GameManager.Manager.EnemyPieces2 : GameManager.Manager.EnemyPieces;
                         if (GameManager.Manager.honfan)
                         {
-                            for (int i = 0; i < GameManager.Manager.PlayerPieces.Length; i++)
+                            for (int i = 0; i < playerPieces.Length; i++)
                             {
-                                GameManager.Manager.PlayerPieces[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
+                                playerPieces[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                             }
                         }
                         if (GameManager.Manager.difan)
                         {
-                            for (int i = 0; i < GameManager.Manager.EnemyPieces.Length; i++)
+                            for (int i = 0; i < enemyPieces.Length; i++)
                             {
-                                GameManager.Manager.EnemyPieces[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
+                                enemyPieces[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                             }
                         }
                     }
