@@ -12,8 +12,14 @@ using UnityEngine.SceneManagement;
 
 public static class Program
 {
-    public static void Main()
+    // Optional arguments: the screen's width and height in pixels (1080 x 2280 by default).
+    public static void Main(string[] args)
     {
+        if (args.Length == 2)
+        {
+            Screen.width = int.Parse(args[0]);
+            Screen.height = int.Parse(args[1]);
+        }
         Scenes.Register();
         SceneManager.LoadScene(0);
         Host.Frame();
