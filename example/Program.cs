@@ -32,7 +32,7 @@ public static class Program
             {
                 Run(words[0], words.Length > 1 ? words[1] : "");
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e)
             {
                 Console.WriteLine("? " + e.Message);
             }
