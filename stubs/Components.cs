@@ -150,24 +150,27 @@ namespace UnityEngine
                     continue;
                 }
                 Vector3 centre = gameObject.transform.position;
-                Vector3 half = gameObject.transform.localScale / 2;
+                Vector3 size = gameObject.transform.localScale;
+                float[] c = { centre.x, centre.y, centre.z };
+                float[] half = { Math.Abs(size.x) / 2, Math.Abs(size.y) / 2, Math.Abs(size.z) / 2 };
+                float[] o = { origin.x, origin.y, origin.z };
+                float[] v = { d.x, d.y, d.z };
                 float near = 0;
                 float far = maxDistance;
                 bool inside = true;
-                float[] o = { origin.x, origin.y, origin.z };
-                float[] v = { d.x, d.y, d.z };
-                float[] low = { centre.x - Math.Abs(half.x), centre.y - Math.Abs(half.y), centre.z - Math.Abs(half.z) };
-                float[] high = { centre.x + Math.Abs(half.x), centre.y + Math.Abs(half.y), centre.z + Math.Abs(half.z) };
-                for (int i = 0; i < 3 && near <= far; i++)
+                for (int i = 0; i < 3; i++)
                 {
-                    inside &= o[i] >= low[i] && o[i] <= high[i];
+                    float low = c[i] - half[i];
+                    float high = c[i] + half[i];
+                    bool within = o[i] >= low && o[i] <= high;
+                    inside &= within;
                     if (v[i] == 0)
                     {
-                        far = o[i] >= low[i] && o[i] <= high[i] ? far : -1;
+                        far = within ? far : -1;
                         continue;
                     }
-                    float t1 = (low[i] - o[i]) / v[i];
-                    float t2 = (high[i] - o[i]) / v[i];
+                    float t1 = (low - o[i]) / v[i];
+                    float t2 = (high - o[i]) / v[i];
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
