@@ -52,22 +52,22 @@ public class GameManager : MonoBehaviour
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 1)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces2.Length; i++)
                 {
                     PlayerPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces2.Length; i++)
                 {
                     EnemyPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 1)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces3.Length; i++)
                 {
                     PlayerPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces3.Length; i++)
                 {
                     EnemyPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
@@ -110,14 +110,14 @@ public class GameManager : MonoBehaviour
                 }
                 if(GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                 {
-                    for (int i = 0; i < PlayerPieces.Length; i++)
+                    for (int i = 0; i < PlayerPieces2.Length; i++)
                     {
                         PlayerPieces2[i].GetComponent<PieceHighlight>().enabled = true;
                     }
                 }
                 if(GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                 {
-                    for (int i = 0; i < PlayerPieces.Length; i++)
+                    for (int i = 0; i < PlayerPieces3.Length; i++)
                     {
                         PlayerPieces3[i].GetComponent<PieceHighlight>().enabled = true;
                     }
@@ -134,14 +134,14 @@ public class GameManager : MonoBehaviour
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                 {
-                    for (int i = 0; i < PlayerPieces.Length; i++)
+                    for (int i = 0; i < PlayerPieces2.Length; i++)
                     {
                         PlayerPieces2[i].GetComponent<PieceHighlight>().enabled = false;
                     }
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                 {
-                    for (int i = 0; i < PlayerPieces.Length; i++)
+                    for (int i = 0; i < PlayerPieces3.Length; i++)
                     {
                         PlayerPieces3[i].GetComponent<PieceHighlight>().enabled = false;
                     }
@@ -159,14 +159,14 @@ public class GameManager : MonoBehaviour
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                 {
-                    for (int i = 0; i < EnemyPieces.Length; i++)
+                    for (int i = 0; i < EnemyPieces2.Length; i++)
                     {
                         EnemyPieces2[i].GetComponent<PieceHighlight>().enabled = true;
                     }
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                 {
-                    for (int i = 0; i < EnemyPieces.Length; i++)
+                    for (int i = 0; i < EnemyPieces3.Length; i++)
                     {
                         EnemyPieces3[i].GetComponent<PieceHighlight>().enabled = true;
                     }
@@ -191,14 +191,14 @@ public class GameManager : MonoBehaviour
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                 {
-                    for (int i = 0; i < EnemyPieces.Length; i++)
+                    for (int i = 0; i < EnemyPieces2.Length; i++)
                     {
                         EnemyPieces2[i].GetComponent<PieceHighlight>().enabled = false;
                     }
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                 {
-                    for (int i = 0; i < EnemyPieces.Length; i++)
+                    for (int i = 0; i < EnemyPieces3.Length; i++)
                     {
                         EnemyPieces3[i].GetComponent<PieceHighlight>().enabled = false;
                     }
@@ -228,22 +228,22 @@ public class GameManager : MonoBehaviour
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces2.Length; i++)
                 {
                     PlayerPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces2.Length; i++)
                 {
                     EnemyPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces3.Length; i++)
                 {
                     PlayerPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces3.Length; i++)
                 {
                     EnemyPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
@@ -271,22 +271,22 @@ public class GameManager : MonoBehaviour
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces2.Length; i++)
                 {
                     PlayerPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces2.Length; i++)
                 {
                     EnemyPieces2[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
             {
-                for (int i = 0; i < PlayerPieces.Length; i++)
+                for (int i = 0; i < PlayerPieces3.Length; i++)
                 {
                     PlayerPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = true;
                 }
-                for (int i = 0; i < EnemyPieces.Length; i++)
+                for (int i = 0; i < EnemyPieces3.Length; i++)
                 {
                     EnemyPieces3[i].gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                 }
@@ -316,7 +316,7 @@ public class GameManager : MonoBehaviour
                 {
                     attackerIndex = Random.Range(0, EnemyPieces.Length);
 
-                } while (EnemyPieces[attackerIndex].activeInHierarchy == false);
+                } while (EnemyPieces[attackerIndex].activeInHierarchy == false && GameOver == false);
                 for (int i = 0; i < EnemyPieces.Length; i++)
                 {
                     if (EnemyPieces[attackerIndex] != EnemyPieces[i])
@@ -336,7 +336,7 @@ public class GameManager : MonoBehaviour
                 {
                     targetIndex = Random.Range(0, PlayerPieces.Length);
 
-                } while (PlayerPieces[targetIndex].activeInHierarchy == false);
+                } while (PlayerPieces[targetIndex].activeInHierarchy == false && GameOver == false);
 
                 EnemyPieces[attackerIndex].transform.LookAt((PlayerPieces[targetIndex].transform.position - EnemyPieces[attackerIndex].transform.position) * 500);
                 EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
@@ -355,7 +355,7 @@ public class GameManager : MonoBehaviour
                 {
                     attackerIndex = Random.Range(0, EnemyPieces2.Length);
 
-                } while (EnemyPieces2[attackerIndex].activeInHierarchy == false);
+                } while (EnemyPieces2[attackerIndex].activeInHierarchy == false && GameOver == false);
                 for (int i = 0; i < EnemyPieces2.Length; i++)
                 {
                     if (EnemyPieces2[attackerIndex] != EnemyPieces2[i])
@@ -375,7 +375,7 @@ public class GameManager : MonoBehaviour
                 {
                     targetIndex = Random.Range(0, PlayerPieces2.Length);
 
-                } while (PlayerPieces2[targetIndex].activeInHierarchy == false);
+                } while (PlayerPieces2[targetIndex].activeInHierarchy == false && GameOver == false);
                 EnemyPieces2[attackerIndex].transform.LookAt((PlayerPieces2[targetIndex].transform.position - EnemyPieces2[attackerIndex].transform.position) * 500);
                 EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
                 yield return new WaitForSeconds(0.4f);
@@ -392,7 +392,7 @@ public class GameManager : MonoBehaviour
                 {
                     attackerIndex = Random.Range(0, EnemyPieces3.Length);
 
-                } while (EnemyPieces3[attackerIndex].activeInHierarchy == false);
+                } while (EnemyPieces3[attackerIndex].activeInHierarchy == false && GameOver == false);
                 for (int i = 0; i < EnemyPieces3.Length; i++)
                 {
                     if (EnemyPieces3[attackerIndex] != EnemyPieces3[i])
@@ -412,7 +412,7 @@ public class GameManager : MonoBehaviour
                 {
                     targetIndex = Random.Range(0, PlayerPieces3.Length);
 
-                } while (PlayerPieces3[targetIndex].activeInHierarchy == false);
+                } while (PlayerPieces3[targetIndex].activeInHierarchy == false && GameOver == false);
                 EnemyPieces3[attackerIndex].transform.LookAt((PlayerPieces3[targetIndex].transform.position - EnemyPieces3[attackerIndex].transform.position) * 500);
                 EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
                 yield return new WaitForSeconds(0.4f);
@@ -625,7 +625,7 @@ public class GameManager : MonoBehaviour
                     {
                         attackerIndex = Random.Range(0, EnemyPieces.Length);
 
-                    } while (EnemyPieces[attackerIndex].activeInHierarchy == false);
+                    } while (EnemyPieces[attackerIndex].activeInHierarchy == false && GameOver == false);
                     for (int i = 0; i < EnemyPieces.Length; i++)
                     {
                         if (EnemyPieces[attackerIndex] != EnemyPieces[i])
@@ -644,7 +644,7 @@ public class GameManager : MonoBehaviour
                     {
                         targetIndex = Random.Range(0, PlayerPieces.Length);
 
-                    } while (PlayerPieces[targetIndex].activeInHierarchy == false);
+                    } while (PlayerPieces[targetIndex].activeInHierarchy == false && GameOver == false);
 
                     EnemyPieces[attackerIndex].transform.LookAt((PlayerPieces[targetIndex].transform.position - EnemyPieces[attackerIndex].transform.position) * 500);
                     EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
@@ -663,7 +663,7 @@ public class GameManager : MonoBehaviour
                     {
                         attackerIndex = Random.Range(0, EnemyPieces2.Length);
 
-                    } while (EnemyPieces2[attackerIndex].activeInHierarchy == false);
+                    } while (EnemyPieces2[attackerIndex].activeInHierarchy == false && GameOver == false);
                     for (int i = 0; i < EnemyPieces2.Length; i++)
                     {
                         if (EnemyPieces2[attackerIndex] != EnemyPieces2[i])
@@ -681,7 +681,7 @@ public class GameManager : MonoBehaviour
                     {
                         targetIndex = Random.Range(0, PlayerPieces2.Length);
 
-                    } while (PlayerPieces2[targetIndex].activeInHierarchy == false);
+                    } while (PlayerPieces2[targetIndex].activeInHierarchy == false && GameOver == false);
 
                     EnemyPieces2[attackerIndex].transform.LookAt((PlayerPieces2[targetIndex].transform.position - EnemyPieces2[attackerIndex].transform.position) * 500);
                     EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
@@ -699,7 +699,7 @@ public class GameManager : MonoBehaviour
                     {
                         attackerIndex = Random.Range(0, EnemyPieces3.Length);
 
-                    } while (EnemyPieces3[attackerIndex].activeInHierarchy == false);
+                    } while (EnemyPieces3[attackerIndex].activeInHierarchy == false && GameOver == false);
                     for (int i = 0; i < EnemyPieces3.Length; i++)
                     {
                         if (EnemyPieces3[attackerIndex] != EnemyPieces3[i])
@@ -717,7 +717,7 @@ public class GameManager : MonoBehaviour
                     {
                         targetIndex = Random.Range(0, PlayerPieces3.Length);
 
-                    } while (PlayerPieces3[targetIndex].activeInHierarchy == false);
+                    } while (PlayerPieces3[targetIndex].activeInHierarchy == false && GameOver == false);
                     EnemyPieces3[attackerIndex].transform.LookAt((PlayerPieces3[targetIndex].transform.position - EnemyPieces3[attackerIndex].transform.position) * 500);
                     EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 2));
                     yield return new WaitForSeconds(0.4f);

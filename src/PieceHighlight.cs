@@ -272,7 +272,7 @@ public class PieceHighlight : MonoBehaviour
                 // leaving it the only one lit.
                 if (GameManager.Manager.honfan)
                 {
-                    if (raycastHit.collider.tag == "WFQZ")
+                    if (raycastHit.collider != null && raycastHit.collider.tag == "WFQZ")
                     {
                         this.gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                     }
@@ -285,7 +285,7 @@ public class PieceHighlight : MonoBehaviour
                 // The same rule applies for "DFQZ" with difan, except in AiMode.
                 if (GameManager.Manager.difan && !GameManager.Manager.AiMode)
                 {
-                    if (raycastHit.collider.tag == "DFQZ")
+                    if (raycastHit.collider != null && raycastHit.collider.tag == "DFQZ")
                     {
                         this.gameObject.transform.Find("diquan").GetComponent<SpriteRenderer>().enabled = false;
                     }
@@ -295,7 +295,7 @@ public class PieceHighlight : MonoBehaviour
                     }
                 }
 
-                if (raycastHit.collider.gameObject == this.gameObject)
+                if (raycastHit.collider != null && raycastHit.collider.gameObject == this.gameObject)
                 {
                     // In AiMode, the difan side's pieces ignore presses; the return also skips the
                     // drag and release handling for this event.

@@ -2,6 +2,7 @@
 // through the host, the scripts' own button methods.
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -77,6 +78,11 @@ public class JobTests : GameTest
         Assert.True(piece.GetComponent<PieceHighlight>().HasBeenLaunched);
         Assert.Same(piece, Manager.CurrentAttacker);
         Assert.True(Manager.difan);
+
+        // On a landscape screen a press beside the board hits no collider.
+        Screen.width = 2280;
+        Screen.height = 1080;
+        Assert.DoesNotContain("Exception", Output(() => Host.Mouse(EventType.MouseDown, 10, 540)));
     }
 
     [Fact]
@@ -93,6 +99,15 @@ public class JobTests : GameTest
         Assert.All(Manager.PlayerPieces, piece => Assert.True(Ring(piece) && piece.GetComponent<PieceHighlight>().enabled));
         Assert.All(Manager.EnemyPieces, piece => Assert.False(Ring(piece) || piece.GetComponent<PieceHighlight>().enabled));
         Assert.Equal(-300, GameObject.Find("Canvas/xzjt").transform.position.x);
+
+        // Board 2 may hold more pieces than board 1.
+        Manager.PlayerPieces = Manager.PlayerPieces.Take(2).ToArray();
+        Manager.EnemyPieces = Manager.EnemyPieces.Take(2).ToArray();
+        Mover.CurrentStep = 2;
+        Manager.SwitchTurn();
+        Host.Frame();
+        Assert.All(Manager.EnemyPieces2, piece => Assert.True(Ring(piece) && piece.GetComponent<PieceHighlight>().enabled));
+        Assert.All(Manager.PlayerPieces2, piece => Assert.False(Ring(piece)));
     }
 
     [Fact]
@@ -145,9 +160,13 @@ public class JobTests : GameTest
         Host.Wait(2);
         Assert.True(Mover.Markers[1].activeSelf);
         Assert.Equal(100, Camera.main.transform.position.x, 0);
+        // One shot knocks out all three blue pieces, the king last, while the computer's move waits.
         Flick("Board2/hfhh", 0, -1);
+        Fall("Board2/lf1");
+        Fall("Board2/lf2");
+        Host.Wait(0.5f);
         Fall("Board2/lfhh");
-        Host.Frame();
+        Assert.True(Task.Run(() => Host.Wait(2)).Wait(10000));
         Assert.True(GameObject.Find("Canvas/hfmz/lx2").GetComponent<Image>().enabled);
         Assert.True(Mover.VictoryPanel.activeSelf);
         Assert.False(Mover.DefeatPanel.activeSelf);
