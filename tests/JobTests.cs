@@ -1,5 +1,6 @@
 // One test for each job of the game, started as a player would: scenes from the example, input
 // through the host, the scripts' own button methods.
+using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -142,7 +143,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void BlueKingFallingWinsTheRoundAndTwoRoundsWinTheLevel()
+    public async Task BlueKingFallingWinsTheRoundAndTwoRoundsWinTheLevel()
     {
         StartLevel(1, 1, true);
         Flick("Board1/hfhh", 0, -1);
@@ -166,7 +167,7 @@ public class JobTests : GameTest
         Fall("Board2/lf2");
         Host.Wait(0.5f);
         Fall("Board2/lfhh");
-        Assert.True(Task.Run(() => Host.Wait(2)).Wait(10000));
+        await Task.Run(() => Host.Wait(2)).WaitAsync(TimeSpan.FromSeconds(10));
         Assert.True(GameObject.Find("Canvas/hfmz/lx2").GetComponent<Image>().enabled);
         Assert.True(Mover.VictoryPanel.activeSelf);
         Assert.False(Mover.DefeatPanel.activeSelf);
