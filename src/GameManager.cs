@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
                 if (AiMode == true && GameOver == false)
                 {
                     AttackDone = false;
-                    aijlpd();
+                    StartAiMove();
                     difan = false;
                 }
 
@@ -297,15 +297,15 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    void aijlpd()
+    void StartAiMove()
     {
         if (GameOver == false)
         {
-            StartCoroutine(dfxdyc());
+            StartCoroutine(AiMove());
         }
     }
 
-    IEnumerator dfxdyc()
+    IEnumerator AiMove()
     {
         yield return new WaitForSeconds(1);
         if (daguan < 3)

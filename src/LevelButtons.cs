@@ -40,12 +40,12 @@ public class LevelButtons : MonoBehaviour
         {
             GameObject.Find("GameManager").GetComponent<GameManager>().SubStage += 1;
             GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
-            int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
-            if (quyu >= 6)
+            int levelIndex = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
+            if (levelIndex >= 6)
             {
-                quyu = 6;
+                levelIndex = 6;
             }
-            SceneManager.LoadScene(quyu);
+            SceneManager.LoadScene(levelIndex);
         }
     }
     public void UpgradeChapter()
@@ -65,12 +65,12 @@ public class LevelButtons : MonoBehaviour
     }
     public void ContinueLevel()
     {
-        int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
-        if (quyu >= 6)
+        int levelIndex = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
+        if (levelIndex >= 6)
         {
-            quyu = 6;
+            levelIndex = 6;
         }
-        SceneManager.LoadScene(quyu);
+        SceneManager.LoadScene(levelIndex);
     }
     public void CompleteLevel()//成功留空
     {
@@ -100,11 +100,11 @@ public class LevelButtons : MonoBehaviour
     }
     public void LoadRandomScene()
     {
-        int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
-        if (quyu >= 6)
+        int levelIndex = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
+        if (levelIndex >= 6)
         {
-            quyu = 6;
+            levelIndex = 6;
         }
-        SceneManager.LoadScene(quyu);
+        SceneManager.LoadScene(levelIndex);
     }
 }

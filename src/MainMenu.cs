@@ -21,12 +21,12 @@ public class MainMenu : MonoBehaviour
     {
         GameObject.Find("GameManager").GetComponent<GameManager>().AiMode = false;
         GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
-        int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
-        if (quyu >= 6)
+        int levelIndex = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan + 1);
+        if (levelIndex >= 6)
         {
-            quyu = 6;
+            levelIndex = 6;
         }
-        SceneManager.LoadScene(quyu);
+        SceneManager.LoadScene(levelIndex);
     }
     public void StartGame()
     {
@@ -40,14 +40,14 @@ public class MainMenu : MonoBehaviour
         }
         else
         {
-            int quyu = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan+1);
-            if(quyu>=6)
+            int levelIndex = Random.Range(1, GameObject.Find("GameManager").GetComponent<GameManager>().daguan+1);
+            if(levelIndex>=6)
             {
-                quyu= 6;
+                levelIndex= 6;
             }
             GameObject.Find("GameManager").GetComponent<GameManager>().AiMode = true;
             GameObject.Find("Main Camera").GetComponent<SaveManager>().SavaGame();
-            SceneManager.LoadScene(quyu);
+            SceneManager.LoadScene(levelIndex);
         }
     }
 

@@ -12,7 +12,7 @@ public class SwipeDetector : MonoBehaviour
     }
 
     private slideVector currentVector;//当前滑动方向
-    private Vector2 st=Vector2.zero;//开始触及位置
+    private Vector2 start=Vector2.zero;//开始触及位置
     private Vector2 end=Vector2.zero;//结束点
     private float timer;//计时
     public float offsetTime=0.01f;//刷新方向的时间
@@ -21,7 +21,7 @@ public class SwipeDetector : MonoBehaviour
         if (!GameManager.Manager.SfxEnabled)
         {
             if (Event.current.type == EventType.MouseDown)//获取鼠标按下位置
-                st = Event.current.mousePosition;//记录开始点
+                start = Event.current.mousePosition;//记录开始点
 
 
             if (Event.current.type == EventType.MouseDrag)
@@ -34,13 +34,13 @@ public class SwipeDetector : MonoBehaviour
                     end = Event.current.mousePosition;
 
                     //计算偏移坐标
-                    Vector2 offset = st - end;//偏移坐标
+                    Vector2 offset = start - end;//偏移坐标
 
-                    float dy1 = offset.x;// X轴
-                    float dy2 = offset.y; // Y轴
+                    float dx = offset.x;// X轴
+                    float dy = offset.y; // Y轴
 
                     //判断X轴和Y轴，按照距离偏移划定滑动方向
-                       if ((dy2 < dy1) && (dy2 > -dy1))
+                       if ((dy < dx) && (dy > -dx))
                     {
                         if (currentVector == slideVector.left)
                         {
@@ -50,7 +50,7 @@ public class SwipeDetector : MonoBehaviour
                         currentVector = slideVector.left;
                     }
 
-                    else if ((dy2 > dy1) && (dy2 < -dy1))
+                    else if ((dy > dx) && (dy < -dx))
                     {
                         if (currentVector == slideVector.right)
                         {
@@ -60,13 +60,13 @@ public class SwipeDetector : MonoBehaviour
                         currentVector = slideVector.right;
                     }
 
-                    else if ((dy2 > dy1) && (dy2 > -dy1))
+                    else if ((dy > dx) && (dy > -dx))
                     {
                         Debug.Log("up");
                         currentVector = slideVector.Up;
                     }
 
-                    else if ((dy2 < dy1) && (dy2 < -dy1))
+                    else if ((dy < dx) && (dy < -dx))
                     {
                         Debug.Log("down");
                         currentVector = slideVector.down;
@@ -74,7 +74,7 @@ public class SwipeDetector : MonoBehaviour
 
                     timer = 0;//清零计时器
 
-                    st = end;//实时点，记录下一次方向得st
+                    start = end;//实时点，记录下一次方向得start
                 }
             }
 
