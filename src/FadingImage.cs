@@ -17,7 +17,7 @@ public class FadingImage : MonoBehaviour
     void Update()
     {
 	 
-        if (this.gameObject.GetComponent<UnityEngine.UI.Image>() != null)
+        if (this.gameObject.GetComponent<Image>() != null)
         {
             // Alpha climbs from 0 to 1 over 255/400, about 0.64 s, then falls back.
             this.gameObject.GetComponent<Image>().color = new Color(1, 1, 1, Mathf.PingPong(Time.time*400, 255) / 255f);

@@ -437,13 +437,11 @@ public class GameManager : MonoBehaviour
                     if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 1)
                     {
                         Vector3 direction = new Vector3(PlayerPieces[j].gameObject.transform.position.x, EnemyPieces[i].gameObject.transform.position.y, PlayerPieces[j].gameObject.transform.position.z) - EnemyPieces[i].gameObject.transform.position;
-                        RaycastHit[] hits;
-                        hits = Physics.RaycastAll(EnemyPieces[i].transform.position, direction, 50);
+                        RaycastHit[] hits = Physics.RaycastAll(EnemyPieces[i].transform.position, direction, 50);
                         for (int x = 0; x < hits.Length; x++)
                         {
                             Debug.LogError("发生了碰撞");
-                            RaycastHit hitInfo = hits[x];
-                            Debug.LogError("被碰撞的物体是：" + hitInfo.collider.gameObject.name);
+                            Debug.LogError("被碰撞的物体是：" + hits[x].collider.gameObject.name);
                         }
                         Debug.Log(hits.Length);
                         if (hits.Length == 2)
@@ -500,13 +498,11 @@ public class GameManager : MonoBehaviour
                     if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                     {
                         Vector3 direction = new Vector3(PlayerPieces2[j].gameObject.transform.position.x, EnemyPieces2[i].gameObject.transform.position.y, PlayerPieces2[j].gameObject.transform.position.z) - EnemyPieces2[i].gameObject.transform.position;
-                        RaycastHit[] hits;
-                        hits = Physics.RaycastAll(EnemyPieces2[i].transform.position, direction, 50);
+                        RaycastHit[] hits = Physics.RaycastAll(EnemyPieces2[i].transform.position, direction, 50);
                         for (int x = 0; x < hits.Length; x++)
                         {
                             Debug.LogError("发生了碰撞");
-                            RaycastHit hitInfo = hits[x];
-                            Debug.LogError("被碰撞的物体是：" + hitInfo.collider.gameObject.name);
+                            Debug.LogError("被碰撞的物体是：" + hits[x].collider.gameObject.name);
                         }
                         Debug.Log(hits.Length);
                         if (hits.Length == 2)
@@ -561,13 +557,11 @@ public class GameManager : MonoBehaviour
                     if (!AttackDone && GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                     {
                         Vector3 direction = new Vector3(PlayerPieces3[j].gameObject.transform.position.x, EnemyPieces3[i].gameObject.transform.position.y, PlayerPieces3[j].gameObject.transform.position.z) - EnemyPieces3[i].gameObject.transform.position;
-                        RaycastHit[] hits;
-                        hits = Physics.RaycastAll(EnemyPieces3[i].transform.position, direction, 50);
+                        RaycastHit[] hits = Physics.RaycastAll(EnemyPieces3[i].transform.position, direction, 50);
                         for (int x = 0; x < hits.Length; x++)
                         {
                             Debug.LogError("发生了碰撞");
-                            RaycastHit hitInfo = hits[x];
-                            Debug.LogError("被碰撞的物体是：" + hitInfo.collider.gameObject.name);
+                            Debug.LogError("被碰撞的物体是：" + hits[x].collider.gameObject.name);
                         }
                         Debug.Log(hits.Length);
                         if (hits.Length == 2)

@@ -344,16 +344,14 @@ public class PieceHighlight : MonoBehaviour
                             // which stops at 2 like the launch strength.
                             this.gameObject.GetComponent<LineRenderer>().SetPosition(1,new Vector3(0f, 0f, dragLength));
 
-                            Vector3 star = startPosition;
-                            Vector3 stoop = stopPosition;
                             // Start minus stop points away from the cursor, so the piece faces
                             // opposite the pull, like a slingshot.
-                            Vector3 norm = star - stoop;
-                            Debug.Log(norm * 100);
+                            Vector3 aimDirection = startPosition - stopPosition;
+                            Debug.Log(aimDirection * 100);
 
-                            // LookAt takes a world point; scaling norm by 500000 puts it so far
-                            // out that the facing is close to norm's direction.
-                            this.gameObject.transform.LookAt(norm * 500000);
+                            // LookAt takes a world point; scaling aimDirection by 500000 puts it so
+                            // far out that the facing is close to that direction.
+                            this.gameObject.transform.LookAt(aimDirection * 500000);
                         }
 
                         timer = 0;

@@ -54,7 +54,7 @@ public class SwipeDetector : MonoBehaviour
                     {
                         if (currentVector == slideVector.right)
                         {
-                            this.gameObject.transform.eulerAngles = new Vector3(this.gameObject.transform.eulerAngles.x, this.gameObject.transform.eulerAngles.y + -2, this.gameObject.transform.eulerAngles.z);
+                            this.gameObject.transform.eulerAngles = new Vector3(this.gameObject.transform.eulerAngles.x, this.gameObject.transform.eulerAngles.y - 2, this.gameObject.transform.eulerAngles.z);
                         }
                         Debug.Log("right");
                         currentVector = slideVector.right;
