@@ -346,7 +346,7 @@ public class GameManager : MonoBehaviour
                     EnemyPieces[attackerIndex].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                 }
                 Manager.CurrentAttacker = EnemyPieces[attackerIndex];
-                EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
             }
             
             if(GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
@@ -384,7 +384,7 @@ public class GameManager : MonoBehaviour
                     EnemyPieces2[attackerIndex].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                 }
                 Manager.CurrentAttacker = EnemyPieces2[attackerIndex];
-                EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
             }
             if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
             {
@@ -421,7 +421,7 @@ public class GameManager : MonoBehaviour
                     EnemyPieces3[attackerIndex].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                 }
                 Manager.CurrentAttacker = EnemyPieces3[attackerIndex];
-                EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
             }
             
             SwitchTurn();
@@ -478,7 +478,7 @@ public class GameManager : MonoBehaviour
                                     }
                                     
                                     Manager.CurrentAttacker = EnemyPieces[i];
-                                    EnemyPieces[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                                    EnemyPieces[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                                     AttackDone = true;
                         
                                 }
@@ -538,7 +538,7 @@ public class GameManager : MonoBehaviour
                                         EnemyPieces2[i].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                                     }
                                     Manager.CurrentAttacker = EnemyPieces2[i];
-                                    EnemyPieces2[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                                    EnemyPieces2[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                                     AttackDone = true;
 
                                 }
@@ -597,7 +597,7 @@ public class GameManager : MonoBehaviour
                                         EnemyPieces3[i].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                                     }
                                     Manager.CurrentAttacker = EnemyPieces3[i];
-                                    EnemyPieces3[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                                    EnemyPieces3[i].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                                     AttackDone = true;
 
                                 }
@@ -649,7 +649,7 @@ public class GameManager : MonoBehaviour
                         AttackDone = true;
                     }
                     Manager.CurrentAttacker = EnemyPieces[attackerIndex];
-                    EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                    EnemyPieces[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 2)
                 {
@@ -685,7 +685,7 @@ public class GameManager : MonoBehaviour
                         EnemyPieces2[attackerIndex].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                     }
                     Manager.CurrentAttacker = EnemyPieces2[attackerIndex];
-                    EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                    EnemyPieces2[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                 }
                 if (GameObject.Find("Main Camera").GetComponent<WaypointMover>().CurrentStep == 3)
                 {
@@ -720,7 +720,7 @@ public class GameManager : MonoBehaviour
                         EnemyPieces3[attackerIndex].gameObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 8 * 2, ForceMode.VelocityChange);
                     }
                     Manager.CurrentAttacker = EnemyPieces3[attackerIndex];
-                    EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0, 0, 0));
+                    EnemyPieces3[attackerIndex].gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                 }
 
             }

@@ -246,7 +246,7 @@ public class PieceHighlight : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        this.gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0f, 0f, 0f));
+        this.gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
         ApplyStage();
     }
 
@@ -360,7 +360,7 @@ public class PieceHighlight : MonoBehaviour
 
                 if (Event.current.type == EventType.MouseUp)
                 {
-                    this.gameObject.GetComponent<LineRenderer>().SetPosition(1, new Vector3(0f, 0f, 0f));
+                    this.gameObject.GetComponent<LineRenderer>().SetPosition(1, Vector3.zero);
                     RaycastHit raycastHit = new RaycastHit();
                     Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
                     Physics.Raycast(ray, out raycastHit);
@@ -416,7 +416,7 @@ public class PieceHighlight : MonoBehaviour
                     
                     GameManager.Manager.SfxEnabled = false;
                     startPosition = this.gameObject.transform.position;
-                    stopPosition = new Vector3(0f, 0f, 0f);
+                    stopPosition = Vector3.zero;
                     IsDragging = false;
                 }
             }
