@@ -2,10 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 public class StageMarker : MonoBehaviour
 {
-    // Start is called before the first frame update
     private void Awake()
     {      
     }
+    // Start is called before the first frame update
     void Start()
     {
        
